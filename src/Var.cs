@@ -151,7 +151,7 @@ public class Var
 
     public static float realSpotStartingChance
     {
-        get { return Mathf.Clamp(SayKit.gameConfig.firstParkingSpotDist, 0f, 1f); }
+        get { return Mathf.Clamp(SayKit.gameConfig.realSpotStartingChance, 0f, 1f); }
     }
 
     public static float realSpotChanceIncrease
@@ -302,8 +302,8 @@ public class Var
     }
 
     /// <summary>
-    /// Returns an empty list for null or empty input. Each kept entry is rebuilt with carsOwned
-    /// taken from the matching VehicleSkin.
+    /// Returns an empty list for null or empty input. Each kept entry is rebuilt with its saved
+    /// carsOwned, which is also copied onto the matching VehicleSkin.
     /// </summary>
     static List<SaveCar> ValidateSavedCars(SaveCar[] cars)
     {
@@ -317,7 +317,7 @@ public class Var
                 {
                     if (car.carName == savedCar.carName)
                     {
-                        savedCar.carsOwned = car.carsOwned;
+                        car.carsOwned = savedCar.carsOwned;
                         list.Add(new SaveCar(car.carName, car.carsOwned));
                         break;
                     }

@@ -1,0 +1,7 @@
+public enum CarRarity
+{
+    Common,
+    Rare,
+    Epic,
+    Legendary
+}

@@ -1,0 +1,7 @@
+public enum GameState
+{
+    MainMenu,
+    InGame,
+    Revive,
+    GameOver
+}

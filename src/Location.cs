@@ -1,0 +1,9 @@
+public enum Location
+{
+    LosAngeles,
+    NewYork,
+    Tokyo,
+    London,
+    Cairo,
+    Berlin
+}

@@ -1,0 +1,5 @@
+public enum LoseType
+{
+    TimeUp,
+    Crash
+}

@@ -1,0 +1,5 @@
+public enum ParkDirection
+{
+    Left,
+    Right
+}

@@ -1,0 +1,5 @@
+public enum PowerUp
+{
+    SlowMotion,
+    WideSpots
+}
