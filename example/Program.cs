@@ -135,7 +135,7 @@ class Program
         CarListObject[] cards = UnityEngine.Object.FindObjectsOfType<CarListObject>();
         Console.WriteLine("cards: " + string.Join(", ", cards.Select((card, i) => "#" + i + " " + (card.GetName() == "" ? "empty" : card.GetName() + " " + card.GetRarity()))));
 
-        Console.WriteLine("state: " + GameLogic.gameState + ", time scale " + Time.timeScale + ", level " + Var.currentLevel + ", stars " + Var.stars + ", score " + Var.score);
+        Console.WriteLine("state: " + GameLogic.gameState + ", time scale " + Time.timeScale + ", level " + Var.currentLevel + " (" + The.world.currentEnvironment.levelName + "), stars " + Var.stars + ", score " + Var.score);
         Console.WriteLine("unlocked: " + string.Join(", ", Var.unlockedCars.Select(car => car.carName + " x" + car.carsOwned)));
         Console.WriteLine("selected: " + string.Join(", ", Var.selectedCars.Select(car => car.carName)));
         Console.WriteLine();
