@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class GarageTests
@@ -35,7 +36,9 @@ public class GarageTests
 
         Assert.Equal(new[] { "Hatchback", "Van" }, Var.selectedCars.Select(car => car.carName));
         Assert.Equal(new[] { "Hatchback", "Van", "", "" }, Object.FindObjectsOfType<CarListObject>().Where(card => card.inTopSelection).Select(card => card.GetName()));
-        Assert.True(Card("Pickup", false).unlockedContent.activeSelf);
+        string earns = "EARNS: <size=12>$";
+        string[] locked = Enumerable.Repeat("LOCKED", 5).ToArray();
+        Assert.Equal(new[] { earns + "10</size>", earns + "16</size>", "EMPTY", "EMPTY", "CARS", earns + "10</size>" }.Concat(locked).Append("BACK"), Object.FindObjectsOfType<Text>().Select(text => text.text));
 
         Var.selectedCars = null;
         Var.Load();
