@@ -80,11 +80,16 @@ class Program
             ParameterInfo[] parameters = method.GetParameters();
             object[] arguments;
 
+            if (values.Length > parameters.Length)
+            {
+                continue;
+            }
+
             try
             {
                 arguments = parameters.Select((p, i) => i < values.Length ? Convert(values[i], p.ParameterType) : p.HasDefaultValue ? p.DefaultValue : throw new ArgumentException("missing " + p.Name)).ToArray();
             }
-            catch (Exception) when (values.Length <= parameters.Length)
+            catch (Exception)
             {
                 continue;
             }

@@ -249,20 +249,14 @@ public static class GameScene
 
         foreach (FieldInfo field in typeof(T).GetFields())
         {
-            var clip = new AudioClip { name = field.Name, length = 0.2f };
-
             if (field.FieldType == typeof(Sprite))
             {
                 field.SetValue(holder, new Sprite { name = field.Name });
+                continue;
             }
-            else if (field.FieldType == typeof(AudioClip))
-            {
-                field.SetValue(holder, clip);
-            }
-            else
-            {
-                field.SetValue(holder, new AudioGroup { clips = new[] { clip } });
-            }
+
+            var clip = new AudioClip { name = field.Name, length = 0.2f };
+            field.SetValue(holder, field.FieldType == typeof(AudioClip) ? clip : new AudioGroup { clips = new[] { clip } });
         }
 
         return holder;

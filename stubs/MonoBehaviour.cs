@@ -73,7 +73,7 @@ namespace UnityEngine
         /// <summary>
         /// One frame: Start for new scripts, Update, coroutines, then the destroys of the frame.
         /// </summary>
-        public static void Frame(float deltaTime)
+        static void Frame(float deltaTime)
         {
             frameCount++;
             Time.unscaledDeltaTime = deltaTime;

@@ -42,11 +42,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Copy(original, null, false);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return Copy(original, parent, false);
@@ -79,7 +74,6 @@ namespace UnityEngine
                 }
             }
 
-            EngineLoop.roots.Add(copy);
             copy.transform.SetParent(parent, worldPositionStays);
             return (T)map[original];
         }

@@ -19,11 +19,6 @@ namespace UnityEngine
         {
             return new Vector2(v.x * f, v.y * f);
         }
-
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ")";
-        }
     }
 
     public struct Vector3
@@ -68,11 +63,6 @@ namespace UnityEngine
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
             return a + (b - a) * Mathf.Clamp01(t);
-        }
-
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ", " + z + ")";
         }
     }
 
