@@ -300,6 +300,9 @@ public class GameOver : MenuScreen
         }
         else
         {
+            // A new offer takes a choice again.
+            buttonsPressed = false;
+
             // A time-up loss offers extra parkings instead of a revive; every other loss offers a
             // revive.
             reviveAdBtn.gameObject.SetActive(GameLogic.loseType != LoseType.TimeUp);

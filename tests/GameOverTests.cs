@@ -55,7 +55,7 @@ public class GameOverTests
     }
 
     [Fact]
-    public void TimeUpGivesFiveParkingsAndTheNextLossOffersNoRevive()
+    public void TimeUpGivesFiveParkingsAndOnlyTheNextRoundOffersAReviveAgain()
     {
         GameOver gameOver = EndRound(50, LoseType.TimeUp);
         Assert.True(gameOver.extraParkingAdButton.gameObject.activeSelf);
@@ -67,6 +67,12 @@ public class GameOverTests
         Assert.True(The.gameUI.gameScreen.gameObject.activeSelf);
 
         The.gameLogic.GameOver(LoseType.Crash, GameOverType.Lose, false);
+        Assert.Equal(GameState.GameOver, GameLogic.gameState);
+
+        The.gameUI.RestartGame();
+        The.gameLogic.GameOver(LoseType.Crash, GameOverType.Lose, false);
+        Assert.Equal(GameState.Revive, GameLogic.gameState);
+        gameOver.CancelRevive();
         Assert.Equal(GameState.GameOver, GameLogic.gameState);
     }
 
