@@ -256,6 +256,8 @@ public class LuckyWheel : MenuScreen {
     spinUIHolder.SetActive(true);
 
     carSpeedMult = 1f;
+    // A new spin finds out again whether its car is owned.
+    playerHasCar = false;
 
     active = true;
     type = targetType;

@@ -53,7 +53,7 @@ public class LuckyWheelTests
     }
 
     [Fact]
-    public void OwnedCarIsAnUpgradeAndTheBonusSpinGrantsItAndSpinsAgain()
+    public void OwnedCarIsAnUpgradeAndTheBonusSpinGrantsItAndSpinsForANewCar()
     {
         float locationBonus = Var.currentLocationSpawnBonus;
         LuckyWheel wheel = SpinAndStop("Hatchback");
@@ -67,6 +67,14 @@ public class LuckyWheelTests
         Assert.Equal(locationBonus / 2, Var.currentLocationSpawnBonus);
         Assert.True(wheel.spinUIHolder.activeSelf);
         Assert.False(wheel.doneUIHolder.activeSelf);
+
+        The.gameLogic.playerCars = new[] { Var.GetCar("Coupe") };
+        EngineLoop.Run(1);
+        wheel.StopWheel();
+        EngineLoop.Run(3);
+        Assert.Equal("NEW CAR", wheel.screenTitle.text);
+        wheel.TakePrize();
+        Assert.Equal(1, Owned("Coupe"));
     }
 
     [Fact]
