@@ -56,7 +56,6 @@ public class GameUI : MonoBehaviour
     public IEnumerator FlyToTarget(Transform target, Transform obj, float delay, float speed, Action callback)
     {
         Transform copy = Instantiate(obj, obj.parent);
-        copy.position = obj.position;
 
         yield return new WaitForSecondsRealtime(delay);
 

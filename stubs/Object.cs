@@ -44,12 +44,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return Copy(original, parent, false);
+            return Copy(original, parent);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            T copy = Copy(original, null, true);
+            T copy = Copy(original, null);
             Transform transform = copy is GameObject gameObject ? gameObject.transform : ((Component)(Object)copy).transform;
             transform.position = position;
             transform.rotation = rotation;
@@ -60,7 +60,7 @@ namespace UnityEngine
         /// Copies the whole hierarchy with its components; fields of the copies that point inside
         /// the copied hierarchy are pointed at the copies. Awake runs when the copy is active.
         /// </summary>
-        static T Copy<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+        static T Copy<T>(T original, Transform parent) where T : Object
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -74,7 +74,7 @@ namespace UnityEngine
                 }
             }
 
-            copy.transform.SetParent(parent, worldPositionStays);
+            copy.transform.SetParent(parent, false);
             return (T)map[original];
         }
 
