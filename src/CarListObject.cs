@@ -63,20 +63,18 @@ public class CarListObject : MonoBehaviour
         lockedContent.gameObject.SetActive(!isUnlocked && data != null);
         unlockedContent.gameObject.SetActive(isUnlocked);
 
+        this.data = data;
+
+        unlocked = isUnlocked;
+
         if (data == null)
         {
             foreach (Image image in backgroundImages)
             {
                 image.sprite = The.resources.sprites.buttonLocked;
             }
-            // An empty card keeps its previous data and unlocked values, because those are only
-            // assigned after this return.
             return;
         }
-
-        this.data = data;
-
-        unlocked = isUnlocked;
 
         int count = 0;
 
@@ -99,9 +97,8 @@ public class CarListObject : MonoBehaviour
         {
             backgroundSprite = GameUI.GetCarRaritySprite(carRarity, false);
             carObj = Instantiate(data.model, carParent);
-            // Divides the parent's current scale, so every Setup with an unlocked car shrinks it
-            // again by vehicleLength.
-            carParent.localScale /= data.vehicleLength;
+            // Scales the parent by 1 / vehicleLength, so a reused card keeps the same size.
+            carParent.localScale = Vector3.one / data.vehicleLength;
 
             parkingBonusText.text = "EARNS: <size=12>$" + data.GetParkingBonus() + "</size>";
         }

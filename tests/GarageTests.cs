@@ -43,6 +43,11 @@ public class GarageTests
         Var.selectedCars = null;
         Var.Load();
         Assert.Equal(new[] { "Hatchback", "Van" }, Var.selectedCars.Select(car => car.carName));
+
+        CarListObject slot = Card("Van", true);
+        Vector3 scale = slot.carParent.localScale;
+        slot.Setup(slot.data, true);
+        Assert.Equal(scale, slot.carParent.localScale);
     }
 
     [Fact]
