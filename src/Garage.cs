@@ -51,7 +51,7 @@ public class Garage : MenuScreen {
   }
 
   public override void Start() {
-    base.Awake();
+    base.Start();
   }
 
   /// <summary>
