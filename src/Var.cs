@@ -270,7 +270,7 @@ public class Var
             // The binder only resolves GameData, SaveCar and SaveCar[]; any other type in the file
             // makes Deserialize throw a SerializationException.
             bf.Binder = new SaveDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath + dataPathString, FileMode.OpenOrCreate);
+            using FileStream file = File.Open(Application.persistentDataPath + dataPathString, FileMode.OpenOrCreate);
             GameData gameData = (GameData)bf.Deserialize(file);
 
             file.Close();
@@ -346,6 +346,7 @@ public class Var
         stars = 0;
         bestScore = 0;
         lossCount = 0;
+        currentLocationSpawnBonus = 2000;
 
         ResetCarsList();
 
