@@ -92,7 +92,7 @@ public class GameOver : MenuScreen
             star.transform.parent.GetComponent<Image>().sprite = starEmpty;
         }
 
-        StartCoroutine(GameOverCorountine());
+        StartCoroutine(GameOverCoroutine());
     }
 
     public void ReviveBtn()
@@ -175,7 +175,7 @@ public class GameOver : MenuScreen
         The.gameLogic.GameOver(GameLogic.loseType, GameLogic.gameOverType, true);
     }
 
-    IEnumerator GameOverCorountine()
+    IEnumerator GameOverCoroutine()
     {
         scoreNumberText.text = "$0";
 
@@ -190,7 +190,7 @@ public class GameOver : MenuScreen
         float completionPercent = Var.score / Var.scoreToNextLevel;
         int oldScoreNumber = 0;
         int scoreNumber = 0;
-        int starsRecieved = 0;
+        int starsReceived = 0;
 
         Audio.PlayClip(The.resources.sounds.counterFill, 1);
 
@@ -230,10 +230,10 @@ public class GameOver : MenuScreen
             {
                 // Stars are awarded in order. With 0.5/0.8/1 thresholds and completionPercent 1,
                 // they light at barPos 0.5, 0.8 and 1.
-                if (completionPercent * barPos >= Var.starPercentages[i] && i == starsRecieved && !stars[i].activeSelf)
+                if (completionPercent * barPos >= Var.starPercentages[i] && i == starsReceived && !stars[i].activeSelf)
                 {
                     stars[i].SetActive(true);
-                    starsRecieved++;
+                    starsReceived++;
                     
                     // Sound, sprite and fly-to-wheel only run on the final game over, not on the
                     // revive screen.
@@ -244,7 +244,7 @@ public class GameOver : MenuScreen
                         if (snd)
                         {
                             // Each later star plays a little higher: 1.15, 1.3, then 1.45.
-                            snd.source.pitch = 1f + (starsRecieved * 0.15f);
+                            snd.source.pitch = 1f + (starsReceived * 0.15f);
                         }
 
                         stars[i].transform.parent.GetComponent<Image>().sprite = starFull;

@@ -55,7 +55,7 @@ public class Garage : MenuScreen {
   }
 
   /// <summary>
-  /// Rebuilds the whole screen; SortCars must run before PopupateCarList, which reads the rarity
+  /// Rebuilds the whole screen; SortCars must run before PopulateCarList, which reads the rarity
   /// lists it fills.
   /// </summary>
   public void Setup() {
@@ -68,13 +68,13 @@ public class Garage : MenuScreen {
     selectFadeBG.gameObject.SetActive(false);
 
     SortCars();
-    // SetSelectedCars and PopupateCarList both append to this list, so it has to exist before
+    // SetSelectedCars and PopulateCarList both append to this list, so it has to exist before
     // either runs.
     carListObjects = new List<CarListObject>();
 
     SetSelectedCars();
 
-    PopupateCarList();
+    PopulateCarList();
 
   }
 
@@ -88,7 +88,7 @@ public class Garage : MenuScreen {
   /// Every card is placed under carListParents[0] regardless of home location, in the order
   /// legendary, epic, rare, common, then locked.
   /// </summary>
-  public void PopupateCarList() {
+  public void PopulateCarList() {
 
     // Children are destroyed only at the end of the frame, so old cards stay in the hierarchy
     // until then.
@@ -179,7 +179,7 @@ public class Garage : MenuScreen {
 
     if (!fading) {
 
-      ShakeSeletedCars(true);
+      ShakeSelectedCars(true);
 
       fading = true;
       selectFadeBG.gameObject.SetActive(true);
@@ -225,7 +225,7 @@ public class Garage : MenuScreen {
 
     if (!fading) {
 
-      ShakeSeletedCars(false);
+      ShakeSelectedCars(false);
 
       fading = true;
       selectFadeBG.gameObject.SetActive(true);
@@ -270,14 +270,14 @@ public class Garage : MenuScreen {
 
     if (!fading) {
 
-      ShakeSeletedCars(false);
+      ShakeSelectedCars(false);
 
       fading = true;
 
       // Cleared before rebuilding so the search below only sees the freshly created list cards.
       carListObjects = new List<CarListObject>();
 
-      PopupateCarList();
+      PopulateCarList();
 
       CarListObject cardToRemove = Instantiate(obj, clickedCardTarget);
       cardToRemove.transform.SetAsLastSibling();
@@ -361,7 +361,7 @@ public class Garage : MenuScreen {
 
   }
 
-  private void ShakeSeletedCars(bool shake) {
+  private void ShakeSelectedCars(bool shake) {
     foreach (var item in selectedCarListObjects) {
       item.GetComponent<Animator>().SetBool("shake", shake);
     }
