@@ -29,7 +29,7 @@ public class LuckyWheelElement : MonoBehaviour {
     carData = data;
     text.text = data.carName;
 
-    GameObject model = Instantiate(carData.model, carParent);
+    Instantiate(carData.model, carParent);
     // Layer 5 is applied to the whole element, including the new model, so the UI camera renders
     // it.
     GameLogic.SetLayerRecursively(gameObject, 5);
