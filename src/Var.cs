@@ -346,7 +346,7 @@ public class Var
         stars = 0;
         bestScore = 0;
         lossCount = 0;
-        currentLocationSpawnBonus = 2000;
+        currentLocationSpawnBonus = locationSpawnBonus;
 
         ResetCarsList();
 
